@@ -141,7 +141,13 @@ namespace CS_TEST
                 _device.Items.Add(string.Format("{0}: {1}", i, di.Name));
             }
             if (_device.Items.Count > 0)
+            {
+                // This selection is not a user's pick, so the constructor's choice of default stands.
+                _updatingCombos = true;
                 _device.SelectedIndex = Math.Min(Math.Max(Config.deviceIndex, 0), _device.Items.Count - 1);
+                _updatingCombos = false;
+                LoadCapsForSelectedDevice();
+            }
         }
 
         private void LoadCapsForSelectedDevice()
@@ -211,12 +217,10 @@ namespace CS_TEST
                 // Several capabilities share a resolution (different rates or formats), so the
                 // HashSet keeps the first occurrence and the combo preserves report order.
                 foreach (CapItem c in _caps) if (set.Add(c.Resolution)) _resolution.Items.Add(c.Resolution);
-                // An early return still runs finally but skips RefillFpsAndFormat, so the fps and
-                // format combos keep their old items when the device offers no usable
-                // capabilities.
-                if (_resolution.Items.Count == 0) return;
+                // When the device offers no usable capabilities nothing is selected, and the refill
+                // below empties the fps and format combos and the info box.
                 int idx = _resolution.Items.IndexOf(wantRes);
-                _resolution.SelectedIndex = idx >= 0 ? idx : 0;
+                if (_resolution.Items.Count > 0) _resolution.SelectedIndex = idx >= 0 ? idx : 0;
             }
             finally
             {
