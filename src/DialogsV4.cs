@@ -416,7 +416,7 @@ namespace CS_TEST
             _transparent.SetBounds(280, 216, 200, 24); Controls.Add(_transparent);
             var ok = new Button { Text = "OK", Left = 395, Top = 280, Width = 90, Height = 30, DialogResult = DialogResult.OK }; var cancel = new Button { Text = "Cancel", Left = 500, Top = 280, Width = 90, Height = 30, DialogResult = DialogResult.Cancel }; Controls.AddRange(new Control[] { ok, cancel }); AcceptButton = ok; CancelButton = cancel; ok.Click += (_, __) => Apply();
         }
-        private void AddLabel(string t, int l, int tp, int w) => Controls.Add(new Label { Text = t, Left = l, Top = tp, Width = w, Height = 22 });
+        private void AddLabel(string text, int left, int top, int width) => Controls.Add(new Label { Text = text, Left = left, Top = top, Width = width, Height = 22 });
         private static NumericUpDown Num(int min, int max, int val) => new NumericUpDown { Minimum = min, Maximum = max, Value = val };
         /// <summary>
         /// The colour changes only when the picker is confirmed. Cancel keeps the previous value.
