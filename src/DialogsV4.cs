@@ -186,14 +186,14 @@ namespace CS_TEST
         private void ApplyFirstCapToConfig()
         {
             if (_caps.Count == 0) return;
-            CapItem best = _caps[0];
+            CapItem first = _caps[0];
             Config = new HwsVideoInputConfig
             {
                 deviceIndex = Math.Max(0, _device.SelectedIndex),
-                width = best.Cap.width,
-                height = best.Cap.height,
-                fps = best.Fps > 0 ? best.Fps : 30,
-                pixelFormat = best.Cap.pixelFormat,
+                width = first.Cap.width,
+                height = first.Cap.height,
+                fps = first.Fps > 0 ? first.Fps : 30,
+                pixelFormat = first.Cap.pixelFormat,
                 colorSpace = HwsColorSpace.Auto,
                 colorRange = HwsColorRange.Auto,
                 bufferCount = 4
