@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -36,7 +37,7 @@ namespace CS_TEST
         private readonly ComboBox _fps = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
         private readonly ComboBox _format = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
         private readonly Label _info = new Label { BorderStyle = BorderStyle.FixedSingle, AutoEllipsis = true };
-        private readonly System.Collections.Generic.List<CapItem> _caps = new System.Collections.Generic.List<CapItem>();
+        private readonly List<CapItem> _caps = new List<CapItem>();
 
         private bool _forceDeviceDefault;
         /// <summary>
@@ -213,7 +214,7 @@ namespace CS_TEST
             try
             {
                 _resolution.Items.Clear();
-                var set = new System.Collections.Generic.HashSet<string>();
+                var set = new HashSet<string>();
                 // Several capabilities share a resolution (different rates or formats), so the
                 // HashSet keeps the first occurrence and the combo preserves report order.
                 foreach (CapItem c in _caps) if (set.Add(c.Resolution)) _resolution.Items.Add(c.Resolution);
@@ -250,7 +251,7 @@ namespace CS_TEST
             try
             {
                 _format.Items.Clear();
-                var set = new System.Collections.Generic.HashSet<string>();
+                var set = new HashSet<string>();
                 foreach (CapItem c in _caps)
                 {
                     if (c.Resolution != res) continue;
@@ -275,7 +276,7 @@ namespace CS_TEST
             try
             {
                 _fps.Items.Clear();
-                var set = new System.Collections.Generic.HashSet<int>();
+                var set = new HashSet<int>();
                 foreach (CapItem c in _caps)
                 {
                     if (c.Resolution != res || c.Format != fmt) continue;
